@@ -49,10 +49,10 @@ public class LocationMenuController : MonoBehaviour
         switch (index)
         {
             case 0:
-                PlayerPrefs.SetInt("GameMode", (int)GameMode.ClassicMode);
+                PlayerPrefs.SetInt("GameMode", (int)GameController.GameMode.Normal);
                 break;
             case 1:
-                PlayerPrefs.SetInt("GameMode", (int)GameMode.SurvivalMode);
+                PlayerPrefs.SetInt("GameMode", (int)GameController.GameMode.Survival);
                 break;
             default:
                 return;

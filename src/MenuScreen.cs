@@ -487,7 +487,7 @@ public class MenuScreen : MonoBehaviour
         // label
         GUI.Label(
             Tools.ScaleRect(dialogInfo.Params.LabelRect),
-            string.Empty,
+            dialogInfo.Label,
             new GUIStyle(GUI.skin.label)
                 { alignment = TextAnchor.MiddleCenter, normal = { textColor = Color.black } });
 
