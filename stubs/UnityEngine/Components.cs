@@ -70,11 +70,6 @@ namespace UnityEngine
             isPlaying = true;
         }
 
-        public void Stop()
-        {
-            isPlaying = false;
-        }
-
         /// <summary>
         /// Logs "Sound: clip name".
         /// </summary>

@@ -11,11 +11,6 @@ namespace UnityEngine
         internal bool active = true;
         internal bool isPrefab;
 
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -24,14 +24,9 @@ namespace UnityEngine
             Engine.doomed.Add(obj);
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Copy(original, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Copy(original, true, position, rotation);
+            return Copy(original, position, rotation);
         }
 
         public static bool operator ==(Object a, Object b)
@@ -70,17 +65,14 @@ namespace UnityEngine
         /// points the copies' references into the original hierarchy at their copies, and wakes the
         /// copy if it is active. Returns the copy of what was passed.
         /// </summary>
-        private static Object Copy(Object original, bool place, Vector3 position, Quaternion rotation)
+        private static Object Copy(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var copies = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyTree(source, null, copies);
             copy.name = source.name + "(Clone)";
-            if (place)
-            {
-                copy.transform.position = position;
-                copy.transform.rotation = rotation;
-            }
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
 
             foreach (Object each in copies.Values)
             {

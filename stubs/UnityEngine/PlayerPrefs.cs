@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's PlayerPrefs: int, float and string values by key, kept in a
+// Stand-in for the Unity engine's PlayerPrefs: int and float values by key, kept in a
 // plain text file given to Player.Reset (one "key=type:value" line each, written on every change),
 // or in memory only when no file is given.
 using System.Collections.Generic;
@@ -36,23 +36,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static string GetString(string key, string defaultValue = "")
-        {
-            object value;
-            return values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            values[key] = value;
-            Save();
-        }
-
-        public static bool HasKey(string key)
-        {
-            return values.ContainsKey(key);
-        }
-
         public static void DeleteAll()
         {
             values.Clear();
@@ -66,7 +49,7 @@ namespace UnityEngine
             var lines = new List<string>();
             foreach (KeyValuePair<string, object> pair in values)
             {
-                string type = pair.Value is int ? "int" : pair.Value is float ? "float" : "string";
+                string type = pair.Value is int ? "int" : "float";
                 lines.Add(pair.Key + "=" + type + ":" + string.Format(CultureInfo.InvariantCulture, "{0}", pair.Value));
             }
             File.WriteAllLines(file, lines);
@@ -92,10 +75,8 @@ namespace UnityEngine
                 string text = line.Substring(colon + 1);
                 if (type == "int")
                     values[key] = int.Parse(text, CultureInfo.InvariantCulture);
-                else if (type == "float")
-                    values[key] = float.Parse(text, CultureInfo.InvariantCulture);
                 else
-                    values[key] = text;
+                    values[key] = float.Parse(text, CultureInfo.InvariantCulture);
             }
         }
     }

@@ -84,11 +84,8 @@ namespace UnityEngine
                 get { return false; }
             }
 
-            public bool authenticated { get; private set; }
-
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
                 Debug.Log("Social: signed in " + userName);
                 if (callback != null)
                     callback(true);
@@ -115,7 +112,6 @@ namespace UnityEngine.SocialPlatforms
         string userName { get; }
         string id { get; }
         bool underage { get; }
-        bool authenticated { get; }
 
         void Authenticate(Action<bool> callback);
     }

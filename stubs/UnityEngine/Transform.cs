@@ -90,21 +90,6 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>
-        /// Like FindChild; "a/b" goes down one child per part.
-        /// </summary>
-        public Transform Find(string name)
-        {
-            Transform found = this;
-            foreach (string part in name.Split('/'))
-            {
-                found = found.FindChild(part);
-                if (found == null)
-                    return null;
-            }
-            return found;
-        }
-
         public void Rotate(Vector3 eulerAngles)
         {
             localRotation = localRotation * Quaternion.Euler(eulerAngles);

@@ -218,38 +218,6 @@ namespace UnityEngine
             return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, t / 4, (r.y - u.x) / t);
         }
 
-        /// <summary>
-        /// Angles in degrees from 0 to 360 that Euler turns back into this rotation.
-        /// </summary>
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float m02 = 2 * (x * z + w * y);
-                float m10 = 2 * (x * y + w * z);
-                float m11 = 1 - 2 * (x * x + z * z);
-                float m12 = 2 * (y * z - w * x);
-                float m22 = 1 - 2 * (x * x + y * y);
-                float m00 = 1 - 2 * (y * y + z * z);
-                float m20 = 2 * (x * z - w * y);
-
-                float ax = (float)Math.Asin(Math.Clamp(-m12, -1f, 1f));
-                float ay;
-                float az;
-                if (Math.Abs(m12) < 0.9999f)
-                {
-                    ay = (float)Math.Atan2(m02, m22);
-                    az = (float)Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    ay = (float)Math.Atan2(-m20, m00);
-                    az = 0;
-                }
-                return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
-            }
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -272,12 +240,6 @@ namespace UnityEngine
             float half = degrees * DegToRad / 2;
             float s = (float)Math.Sin(half);
             return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(half));
-        }
-
-        private static float Degrees(float radians)
-        {
-            float degrees = radians / DegToRad;
-            return degrees < 0 ? degrees + 360 : degrees;
         }
 
         private static Vector3 Cross(Vector3 a, Vector3 b)
@@ -381,7 +343,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
