@@ -115,6 +115,9 @@ public class GameTests
             skyboxes.Add(RenderSettings.skybox.name);
             return planned().Count >= 6;
         }, 20);
+        // Mountains puts its skyboxes with its buildings, a few parts after the switch.
+        Player.Wait(0.3f);
+        skyboxes.Add(RenderSettings.skybox.name);
 
         // The first two sections were planned by the run that loading the scene started.
         List<string> sections = planned().Skip(2).Take(4).ToList();
@@ -147,8 +150,8 @@ public class GameTests
         Player.Wait(0.3f);
         Assert.Equal(z, PersonZ);
 
-        Play.Tap("Resume");
         var clock = Stopwatch.StartNew();
+        Play.Tap("Resume");
         GUITexture countdown = GameController.Instance.countdownTexture;
         Assert.True(countdown.enabled);
         Assert.Equal("resume_timer_13", countdown.texture.name);

@@ -17,10 +17,15 @@ namespace UnityEngine
         private static Vector2? nextUp;
 
         /// <summary>
-        /// Real seconds a frame takes (the loop sleeps for what is left); also each frame's
-        /// deltaTime before timeScale. Kept across Reset.
+        /// The longest real time a frame counts, so a stalled frame does not jump far ahead.
         /// </summary>
-        public static float FrameInterval { get; set; } = 1f / 30;
+        private const double MaximumDeltaTime = 1.0 / 3;
+
+        /// <summary>
+        /// Real seconds a frame takes at least (the loop sleeps for what is left); each frame's
+        /// deltaTime is the real time it took, times timeScale.
+        /// </summary>
+        private const double FrameInterval = 1.0 / 30;
 
         /// <summary>
         /// Every log line since Reset.
@@ -124,7 +129,7 @@ namespace UnityEngine
             double left = FrameInterval - watch.Elapsed.TotalSeconds;
             if (left > 0)
                 Thread.Sleep(TimeSpan.FromSeconds(left));
-            Time.deltaTime = FrameInterval * Time.timeScale;
+            Time.deltaTime = (float)Math.Min(watch.Elapsed.TotalSeconds, MaximumDeltaTime) * Time.timeScale;
             Time.time += Time.deltaTime;
             Input.current = new Touch[0];
             Input.keyDown = null;
