@@ -374,7 +374,7 @@ public class GameTests
         Player.Frame();
         Assert.True(Play.Drawn("First"));
         Assert.False(Play.Drawn("Second"));
-        Player.Press(new Vector2(30, 282));
+        Play.Tap("Ok");
         Assert.Equal(1, firstOk);
         Assert.Equal(0, secondOk);
         Assert.False(Play.Drawn("First"));

@@ -8,11 +8,6 @@ using UIType = SelectModeSceneController.UIType;
 
 public class MenuTests
 {
-    /// <summary>
-    /// The dialog's Ok button, at its layout rect (0, 260, 60, 45) on the 960 high screen.
-    /// </summary>
-    private static readonly Vector2 DialogOk = new Vector2(30, 282);
-
     private static bool InRow(string label, string text)
     {
         Rect row = Play.RectOf(label);
@@ -107,7 +102,7 @@ public class MenuTests
         Play.TapInRow("Magnet", "Buy");
         Assert.True(Play.Drawn("Get Coins"));
         Assert.Equal(0, PlayerPrefs.GetInt("GoldenStaffLevel"));
-        Player.Press(DialogOk);
+        Play.Tap("Ok");
         Assert.False(Play.Drawn("Get Coins"));
 
         StatsController.Instance.BuyBottleOnStore(1000 + 3000 + 8000 + 10000 + 15000 + 1000);
@@ -160,7 +155,7 @@ public class MenuTests
         Assert.True(Play.Drawn("Purchase failed"));
         Assert.Equal(0, StatsController.Instance.TotalBottles);
         Assert.False(StatsController.Instance.IsGameUpgradedToProVersion);
-        Player.Press(DialogOk);
+        Play.Tap("Ok");
 
         Play.Tap("Buy Coins");
         Assert.Equal(UIType.BottlesMenu, Play.Screen);
@@ -200,12 +195,12 @@ public class MenuTests
         Play.Tap("CoinsRow");
         Assert.True(Play.Drawn("Purchase failed"));
         Assert.Equal(0, StatsController.Instance.TotalBottles);
-        Player.Press(DialogOk);
+        Play.Tap("Ok");
 
         Pay("android.test.purchased");
         Assert.True(Play.Drawn("Purchase successful"));
         Assert.Equal(300000, StatsController.Instance.TotalBottles);
-        Player.Press(DialogOk);
+        Play.Tap("Ok");
         Play.Tap("Back");
         Assert.Equal(UIType.StoreMenu, Play.Screen);
     }
@@ -274,7 +269,7 @@ public class MenuTests
         Play.TapInRow("Sprint", "Buy");
         TapLabel("Sprint");
         Assert.False(Play.Drawn("Increase the duration of the Sprint"));
-        Player.Press(DialogOk);
+        Play.Tap("Ok");
         Assert.False(Play.Drawn("Get Coins"));
 
         Assert.True(Play.Drawn("menuStoreArrow"));

@@ -137,13 +137,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The background's name stands for an empty-text control drawn only by its style.
+        /// An empty-text control drawn only by its style is known by its background's name, else
+        /// by the style's name.
         /// </summary>
         private static string ImageOf(string text, GUIStyle style)
         {
-            if (!string.IsNullOrEmpty(text) || style == null || style.normal.background == null)
+            if (!string.IsNullOrEmpty(text) || style == null)
                 return null;
-            return style.normal.background.name;
+            return style.normal.background != null ? style.normal.background.name : style.name;
         }
 
         private static Rect? Record(string kind, string text, string image, Rect position)
