@@ -96,48 +96,9 @@ public static class Scenes
         locationMenu.buttonBackRect = new Rect(20, 860, 150, 70);
 
         select.storeMenu = Screen("StoreMenu", skin, 1700);
-        var store = select.storeMenu.gameObject.AddComponent<StoreMenuController>();
-        store.menuSkin = skin;
-        store.inGameSkin = inGameSkin;
-        store.optionsSkin = skin;
-        store.bottlesRect = new Rect(90, 10, 250, 50);
-        store.bottlesIconRect = new Rect(30, 10, 50, 50);
-        store.getBottlesButtonRect = new Rect(420, 10, 200, 50);
-        store.backButtonRect = new Rect(20, 870, 150, 70);
-        store.bannerRect = new Rect(200, 860, 420, 90);
-        store.labelsRect = new Rect(0, 0, 640, 60);
-        store.buttonsInfo = StoreButtonInfo<StoreMenuController.StoreButtonInfo>(130);
-        store.buttonsCheckedInfo = StoreButtonInfo<StoreMenuController.StoreButtonInfo>(200);
-        store.labelsTopPadding = 180;
-        store.labelsBottomPadding = 70;
-        store.buttonsPadding = 150;
-        store.buttonBackground = Art("StoreRow");
-        store.bottleIcon = Art("Coin");
-        store.levelIconOn = Art("LevelOn");
-        store.levelIconOff = Art("LevelOff");
-        store.customGUIStyle = Style("UpgradeBanner");
-
+        LayOutStore(select.storeMenu.gameObject.AddComponent<StoreMenuController>(), skin, inGameSkin, "UpgradeBanner");
         select.storeMenuOnPlay = Screen("StoreMenuOnPlay", skin, 1700);
-        var storeOnPlay = select.storeMenuOnPlay.gameObject.AddComponent<StoreMenuControllerOnPlay>();
-        storeOnPlay.menuSkin = skin;
-        storeOnPlay.inGameSkin = inGameSkin;
-        storeOnPlay.optionsSkin = skin;
-        storeOnPlay.bottlesRect = store.bottlesRect;
-        storeOnPlay.bottlesIconRect = store.bottlesIconRect;
-        storeOnPlay.getBottlesButtonRect = store.getBottlesButtonRect;
-        storeOnPlay.backButtonRect = store.backButtonRect;
-        storeOnPlay.bannerRect = store.bannerRect;
-        storeOnPlay.labelsRect = store.labelsRect;
-        storeOnPlay.buttonsInfo = StoreButtonInfo<StoreMenuControllerOnPlay.StoreButtonInfo>(130);
-        storeOnPlay.buttonsCheckedInfo = StoreButtonInfo<StoreMenuControllerOnPlay.StoreButtonInfo>(200);
-        storeOnPlay.labelsTopPadding = store.labelsTopPadding;
-        storeOnPlay.labelsBottomPadding = store.labelsBottomPadding;
-        storeOnPlay.buttonsPadding = store.buttonsPadding;
-        storeOnPlay.buttonBackground = Art("StoreRow");
-        storeOnPlay.bottleIcon = Art("Coin");
-        storeOnPlay.levelIconOn = Art("LevelOn");
-        storeOnPlay.levelIconOff = Art("LevelOff");
-        storeOnPlay.customGUIStyle = Style("PlayBanner");
+        LayOutStore(select.storeMenuOnPlay.gameObject.AddComponent<StoreMenuControllerOnPlay>(), skin, inGameSkin, "PlayBanner");
 
         select.bottlesMenu = Screen("BottlesMenu", skin);
         var bottles = select.bottlesMenu.gameObject.AddComponent<BottlesMenuController>();
@@ -176,11 +137,37 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The two stores declare the same row layout class each; a checked row is taller.
+    /// The store and the store on Play declare the same fields each, so they are laid out through
+    /// dynamic.
     /// </summary>
-    private static T StoreButtonInfo<T>(float height) where T : MenuListButton.ButtonInfo, new()
+    private static void LayOutStore(dynamic store, GUISkin skin, GUISkin inGameSkin, string banner)
     {
-        dynamic info = new T();
+        store.menuSkin = skin;
+        store.inGameSkin = inGameSkin;
+        store.optionsSkin = skin;
+        store.bottlesRect = new Rect(90, 10, 250, 50);
+        store.bottlesIconRect = new Rect(30, 10, 50, 50);
+        store.getBottlesButtonRect = new Rect(420, 10, 200, 50);
+        store.backButtonRect = new Rect(20, 870, 150, 70);
+        store.bannerRect = new Rect(200, 860, 420, 90);
+        store.labelsRect = new Rect(0, 0, 640, 60);
+        LayOutStoreRow(store.buttonsInfo, 130);
+        LayOutStoreRow(store.buttonsCheckedInfo, 200);
+        store.labelsTopPadding = 180f;
+        store.labelsBottomPadding = 70f;
+        store.buttonsPadding = 150f;
+        store.buttonBackground = Art("StoreRow");
+        store.bottleIcon = Art("Coin");
+        store.levelIconOn = Art("LevelOn");
+        store.levelIconOff = Art("LevelOff");
+        store.customGUIStyle = Style(banner);
+    }
+
+    /// <summary>
+    /// A checked row is taller, with its description at the bottom.
+    /// </summary>
+    private static void LayOutStoreRow(dynamic info, float height)
+    {
         info.backgroundRect = new Rect(0, 0, 600, height);
         info.buyButtonRect = new Rect(470, 30, 130, 60);
         info.iconRect = new Rect(40, 20, 90, 90);
@@ -190,7 +177,6 @@ public static class Scenes
         info.levelIconRect = new Rect(150, 75, 20, 20);
         info.levelIconPaddingX = 25f;
         info.descriptionRect = new Rect(150, height - 30, 800, 30);
-        return (T)info;
     }
     #endregion
 

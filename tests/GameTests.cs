@@ -179,16 +179,21 @@ public class GameTests
     public void HindranceEndsTheRunWithStatsAnAdAndTheDeathScreen()
     {
         Play.Launch();
-        Play.StartRun(GameController.GameMode.Normal, 1);
-        GameController.Instance.timeScale = 3;
+        Play.StartRun(GameController.GameMode.Normal, 0);
+        GameController.Instance.timeScale = 10;
         PersonController.Instance.gameObject.AddComponent<PowerUp>();
-        Play.WaitUntil(() => PersonController.Instance.IsStopped, 5);
+        Play.WaitUntil(() => StatsController.Instance.BottlesCount > 0, 5);
+        // The sections planned from now on hold hindrances only.
+        ObstaclesController.Instance.hindranceChance = 1;
+        Play.WaitUntil(() => PersonController.Instance.IsStopped, 10);
         Player.Frame();
 
         Assert.Null(PersonController.Instance.GetComponent<PowerUp>());
         Assert.Equal(new[] { "AppLovin" }, Ads());
         Assert.Equal(1, StatsController.Instance.GamesPlayed);
         Assert.Equal(Mathf.FloorToInt(StatsController.Instance.Score), StatsController.Instance.BestScore);
+        int coins = StatsController.Instance.BottlesCount;
+        Assert.Equal(coins, StatsController.Instance.TotalBottles);
         float z = PersonZ;
         Play.WaitUntil(() => UIController.Instance.CurrentType == UIController.UIType.DeathScreen, 2);
         Assert.Equal(z, PersonZ);
@@ -202,6 +207,8 @@ public class GameTests
         Play.Tap("Menu");
         Player.Frame();
         Assert.Equal(SelectModeSceneController.UIType.MainMenu, Play.Screen);
+        Play.Tap("Upgrades");
+        Assert.True(Play.Drawn(string.Format("{0:N0}", coins)));
     }
 
     [Fact]
