@@ -252,7 +252,7 @@ public class StoreMenuController : MonoBehaviour
             GUIStyle buyButtonStyle = new GUIStyle(OptionsSkin.customStyles[3]);
             buyButtonStyle.font = ButtonNameFont;
             buyButtonStyle.padding.top = 2;
-            if (AudioController.ButtonSound(Tools.ScaledRect( info.buyButtonRect.x, info.buyButtonRect.y + padding, info.buyButtonRect.width, info.buyButtonRect.height,false,false), string.Empty, buyButtonStyle))
+            if (!IsBought && AudioController.ButtonSound(Tools.ScaledRect( info.buyButtonRect.x, info.buyButtonRect.y + padding, info.buyButtonRect.width, info.buyButtonRect.height,false,false), string.Empty, buyButtonStyle))
             {
                 Debug.Log("Buy button '" + Name + "' clicked");
                 if (OnBuyButtonClicked != null)

@@ -541,7 +541,7 @@ public class StoreMenuControllerOnPlay : MonoBehaviour
 				padding = {top = 2}
 			};
 			
-			if (AudioController.ButtonSound(Tools.ScaledRect(info.buyButtonRect.x, info.buyButtonRect.y + padding,
+			if (!this.IsBought && AudioController.ButtonSound(Tools.ScaledRect(info.buyButtonRect.x, info.buyButtonRect.y + padding,
 				info.buyButtonRect.width, info.buyButtonRect.height),
 				string.Empty, btnStyle))
 			{

@@ -130,10 +130,16 @@ public class MenuTests
         StatsController.Instance.BuyBottleOnStore(25000);
         Play.Tap("Upgrades");
         Player.Drag(new Vector2(320, 700), new Vector2(320, 300));
+        Rect buy = Player.Controls.First(c => c.Text == "Buy" && c.Rect.y > Play.RectOf("Bruce Casual").y).Rect;
         Play.TapInRow("Bruce Casual", "Buy");
         Assert.True(InRow("Bruce Casual", "Active"));
         Assert.True(InRow("Bruce Sporty", "Bought"));
         Assert.True(Play.Logged("in.ellavel.gangnamrun.unlockhoverboard"));
+
+        // A bought runner is not sold again.
+        StatsController.Instance.BuyBottleOnStore(25000);
+        Player.Press(new Vector2(buy.x + buy.width / 2, buy.y + buy.height / 2));
+        Assert.Equal(25000, StatsController.Instance.TotalBottles);
 
         TapLabel("Bruce Sporty");
         Assert.True(InRow("Bruce Sporty", "Active"));
