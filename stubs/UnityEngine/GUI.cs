@@ -32,11 +32,6 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static int depth { get; set; }
 
-        public static bool Button(Rect position, string text)
-        {
-            return Button(position, text, skin.button);
-        }
-
         public static bool Button(Rect position, string text, GUIStyle style)
         {
             return Pressed(Record("Button", text, ImageOf(text, style), position));
@@ -45,11 +40,6 @@ namespace UnityEngine
         public static bool Button(Rect position, Texture image)
         {
             return Pressed(Record("Button", null, image == null ? null : image.name, position));
-        }
-
-        public static void Label(Rect position, string text)
-        {
-            Label(position, text, skin.label);
         }
 
         public static void Label(Rect position, string text, GUIStyle style)

@@ -50,26 +50,6 @@ namespace UnityEngine
         {
             return new Vector2(a.x / d, a.y / d);
         }
-
-        public static bool operator ==(Vector2 a, Vector2 b)
-        {
-            return a.x == b.x && a.y == b.y;
-        }
-
-        public static bool operator !=(Vector2 a, Vector2 b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Vector2 && this == (Vector2)other;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(x, y);
-        }
     }
 
     public struct Vector3
