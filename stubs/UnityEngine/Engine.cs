@@ -194,12 +194,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Destroys the scene, runs the scene's builder with Awake and OnEnable held back, then
-        /// sends them in creation order.
+        /// Destroys the scene and its render settings, runs the scene's builder with Awake and
+        /// OnEnable held back, then sends them in creation order.
         /// </summary>
         internal static void Load(int index)
         {
             DestroyAll();
+            RenderSettings.skybox = null;
             building = true;
             scenes[index]();
             building = false;
