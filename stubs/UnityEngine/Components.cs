@@ -13,18 +13,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        private Material currentMaterial;
-
-        public Material material
-        {
-            get
-            {
-                if (currentMaterial == null)
-                    currentMaterial = new Material();
-                return currentMaterial;
-            }
-            set { currentMaterial = value; }
-        }
+        public Material material { get; set; } = new Material();
     }
 
     public class MeshFilter : Component
@@ -34,23 +23,12 @@ namespace UnityEngine
 
     public class GUIText : Behaviour
     {
-        private Material currentMaterial;
-
         public string text { get; set; }
         public Font font { get; set; }
         public int fontSize { get; set; }
         public TextAnchor anchor { get; set; }
 
-        public Material material
-        {
-            get
-            {
-                if (currentMaterial == null)
-                    currentMaterial = new Material();
-                return currentMaterial;
-            }
-            set { currentMaterial = value; }
-        }
+        public Material material { get; set; } = new Material();
     }
 
     public class GUITexture : Behaviour
