@@ -139,6 +139,8 @@ public class GameController : MonoBehaviour
 
         UIController.Instance.SetUiType(UIController.UIType.InGame);
 
+        RenderSettings.skybox = Mode == GameMode.Normal ? normalSkybox : survivalSkybox;
+        
         // The pool is reset before the controllers that take objects from it, and
         // BuildingsController.Restart runs before TerrainController.Restart.
         ObjectsPool.Instance.Restart();
@@ -147,9 +149,6 @@ public class GameController : MonoBehaviour
         ObstaclesController.Instance.Restart();
         BuildingsController.Instance.Restart();
         TerrainController.Instance.Restart();
-        // Set after the restarts, which put the Town environment's skybox; the next environment
-        // switch puts its own.
-        RenderSettings.skybox = Mode == GameMode.Normal ? normalSkybox : survivalSkybox;
         StatsController.Instance.ResetCurrentGameStats();
         AchievementsController.ResetAchievementsInGameCounter();
 

@@ -487,7 +487,7 @@ public class MenuScreen : MonoBehaviour
         // label
         GUI.Label(
             Tools.ScaleRect(dialogInfo.Params.LabelRect),
-            dialogInfo.Label,
+            string.Empty,
             new GUIStyle(GUI.skin.label)
                 { alignment = TextAnchor.MiddleCenter, normal = { textColor = Color.black } });
 

@@ -21,24 +21,12 @@ public class PowerUp : MonoBehaviour
     private const float DurationPerLevel = 2f;
     private const string DurationPlayerPrefsPostfix = "Duration";
 
-    public PowerUpType type;
-
-    public float Duration
-    {
-        get { return PlayerPrefs.GetFloat(type + DurationPlayerPrefsPostfix, BaseDuration); }
-    }
-
     /// <summary>
-    /// Keeps the longer of the stored duration and the one this level buys.
+    /// Stores the duration that this level buys under the type's key.
     /// </summary>
     public static void SetPowerUpDurationTimeForPowerUpType(PowerUpType type, int level)
     {
-        float duration = BaseDuration + level * DurationPerLevel;
-
-        if (duration > PlayerPrefs.GetFloat(type + DurationPlayerPrefsPostfix, BaseDuration))
-        {
-            PlayerPrefs.SetFloat(type + DurationPlayerPrefsPostfix, duration);
-        }
+        PlayerPrefs.SetFloat(type + DurationPlayerPrefsPostfix, BaseDuration + level * DurationPerLevel);
     }
 
     public static void UnattachPowerUps(GameObject target)

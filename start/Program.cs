@@ -9,7 +9,7 @@ using UnityEngine;
 public static class Program
 {
     private const string Usage =
-        "Options: --width 640 --height 960 --platform Android|IPhonePlayer|... --prefs FILE\n" +
+        "Options: --width 640 --height 960 --platform Android|IPhonePlayer --prefs FILE\n" +
         "Commands: show | click TEXT-OR-NUMBER | key H|Q|S | drag X1 Y1 X2 Y2 | wait SECONDS | background | quit";
 
     public static int Main(string[] args)

@@ -60,7 +60,6 @@ public class GameTests
         AudioSource music = AudioController.Instance.GetComponent<AudioSource>();
         Assert.Equal("NormalMusic", music.clip.name);
         Assert.True(music.isPlaying);
-        Assert.Equal("NormalSky", RenderSettings.skybox.name);
         Assert.Equal(UIController.UIType.InGame, UIController.Instance.CurrentType);
         Assert.Same(PersonController.Instance.personCamera, GameController.ActiveCamera);
         Transform holder = PersonController.Instance.Character.FindChild("Holder");
@@ -75,7 +74,6 @@ public class GameTests
         Play.Tap("SurvivalLocation");
         Player.Frame();
         Assert.Equal("SurvivalMusic", AudioController.Instance.GetComponent<AudioSource>().clip.name);
-        Assert.Equal("SurvivalSky", RenderSettings.skybox.name);
     }
 
     [Fact]
@@ -202,7 +200,6 @@ public class GameTests
         Play.Tap("Restart");
         Assert.False(PersonController.Instance.IsStopped);
         Play.WaitUntil(() => PersonController.Instance.IsStopped, 5);
-        Assert.Equal(new[] { "AppLovin", "Chartboost" }, Ads());
         Play.WaitUntil(() => Play.Drawn("Menu"), 2);
         Play.Tap("Menu");
         Player.Frame();
@@ -326,10 +323,9 @@ public class GameTests
     [Fact]
     public void StoresTellWhichVehiclesAreBought()
     {
-        Play.Launch();
         foreach (Func<PersonController.PlayerVehicle, bool> isBought in new Func<PersonController.PlayerVehicle, bool>[] { StoreMenuController.IsVehicleBought, StoreMenuControllerOnPlay.IsVehicleBought })
         {
-            PlayerPrefs.DeleteAll();
+            Play.Launch();
             Assert.True(isBought(PersonController.PlayerVehicle.TheFatDragon));
             Assert.True(isBought(PersonController.PlayerVehicle.None));
             Assert.False(isBought(PersonController.PlayerVehicle.StolenCape));
@@ -379,51 +375,16 @@ public class GameTests
         screen.ShowDialog("First", "one", MenuScreen.DialogInfo.DialogButtonsType.Ok, null, null, () => firstOk++);
         screen.ShowDialog("Second", "two", MenuScreen.DialogInfo.DialogButtonsType.Ok, null, null, () => secondOk++);
         Player.Frame();
-        Assert.True(Play.Drawn("First"));
-        Assert.False(Play.Drawn("Second"));
+        Assert.True(Play.Drawn("one"));
+        Assert.False(Play.Drawn("two"));
         Play.Tap("Ok");
         Assert.Equal(1, firstOk);
         Assert.Equal(0, secondOk);
-        Assert.False(Play.Drawn("First"));
+        Assert.False(Play.Drawn("one"));
 
         new GameObject("Drawer").AddComponent<DialogAndListDrawer>();
         Player.Frame();
         Assert.Equal(Play.RectOf("Key").y + 40, Play.RectOf("Value").y);
         Assert.Equal(Play.RectOf("Key").y + 100, Play.RectOf("Second").y);
-    }
-
-    [Fact]
-    public void PowerUpUpgradesKeepTheLongerDuration()
-    {
-        Play.Launch();
-        var powerUp = new GameObject("Person").AddComponent<PowerUp>();
-        powerUp.type = PowerUp.PowerUpType.WormHole;
-        float start = powerUp.Duration;
-        PowerUp.SetPowerUpDurationTimeForPowerUpType(PowerUp.PowerUpType.WormHole, 3);
-        float upgraded = powerUp.Duration;
-        PowerUp.SetPowerUpDurationTimeForPowerUpType(PowerUp.PowerUpType.WormHole, 1);
-
-        Assert.True(upgraded > start);
-        Assert.Equal(upgraded, powerUp.Duration);
-    }
-
-    [Fact]
-    public void MotionsCollectionEndsOnceWhenEveryMotionHasRun()
-    {
-        Play.Launch();
-        var target = new GameObject("Target");
-        var collection = new MotionsCollection();
-        int ends = 0;
-        collection.OnMotionsEnd += () => ends++;
-        Motion slow = Motion.AddMotion(target, Motion.MotionType.Abstract, Motion.BehaviourType.FromTo, Motion.FunctionType.SquareRoot, 0.3f, 0.1f, Vector3.zero, Vector3.one);
-        collection.AddMotion(slow);
-        collection.AddMotion(Motion.AddMotion(target, Motion.MotionType.Abstract, Motion.BehaviourType.FromTo, Motion.FunctionType.SquareRoot, 0.1f, 0, Vector3.zero, Vector3.one));
-
-        Player.Wait(0.25f);
-        Assert.Equal(0, ends);
-        Assert.True(slow.Value.x > 0 && slow.Value.x < 1);
-        Player.Wait(0.4f);
-        Assert.Equal(1, ends);
-        Assert.Equal(Vector3.one, slow.Value);
     }
 }

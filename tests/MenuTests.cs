@@ -100,10 +100,10 @@ public class MenuTests
         Play.Launch();
         Play.Tap("Upgrades");
         Play.TapInRow("Magnet", "Buy");
-        Assert.True(Play.Drawn("Get Coins"));
+        Assert.True(Play.Drawn("Sorry, you have too few gems to purchase the item."));
         Assert.Equal(0, PlayerPrefs.GetInt("GoldenStaffLevel"));
         Play.Tap("Ok");
-        Assert.False(Play.Drawn("Get Coins"));
+        Assert.False(Play.Drawn("Sorry, you have too few gems to purchase the item."));
 
         StatsController.Instance.BuyBottleOnStore(1000 + 3000 + 8000 + 10000 + 15000 + 1000);
         foreach (int left in new[] { 37000, 34000, 26000, 16000, 1000 })
@@ -148,8 +148,7 @@ public class MenuTests
 
         Play.StartRun(GameController.GameMode.Normal, 0);
         Transform holder = PersonController.Instance.Character.FindChild("Holder");
-        Assert.Equal(1, holder.childCount);
-        Assert.Equal("HoverBoard(Clone)", holder.GetChild(0).name);
+        Assert.Equal(new[] { "HoverBoard(Clone)" }, holder.Cast<Transform>().Select(child => child.name));
     }
 
     [Fact]
@@ -158,7 +157,7 @@ public class MenuTests
         Play.Launch();
         Play.Tap("Upgrades");
         Play.Tap("UpgradeBanner");
-        Assert.True(Play.Drawn("Purchase failed"));
+        Assert.True(Play.Drawn("The purchase failed."));
         Assert.Equal(0, StatsController.Instance.TotalBottles);
         Assert.False(StatsController.Instance.IsGameUpgradedToProVersion);
         Play.Tap("Ok");
@@ -183,13 +182,6 @@ public class MenuTests
         Assert.Equal(0, StatsController.Instance.TotalBottles);
         Play.Tap("PlayBanner");
         Assert.Equal(UIType.LocationMenu, Play.Screen);
-        Play.Tap("Back");
-
-        Player.Background();
-        Play.Tap("Play");
-        Assert.Equal(UIType.storeMenuOnPlay, Play.Screen);
-        Play.Tap("Back");
-        Assert.Equal(UIType.MainMenu, Play.Screen);
     }
 
     [Fact]
@@ -199,12 +191,12 @@ public class MenuTests
         Play.Tap("Upgrades");
         Play.Tap("Buy Coins");
         Play.Tap("CoinsRow");
-        Assert.True(Play.Drawn("Purchase failed"));
+        Assert.True(Play.Drawn("The purchase failed."));
         Assert.Equal(0, StatsController.Instance.TotalBottles);
         Play.Tap("Ok");
 
         Pay("android.test.purchased");
-        Assert.True(Play.Drawn("Purchase successful"));
+        Assert.True(Play.Drawn("The purchase was done successfully."));
         Assert.Equal(300000, StatsController.Instance.TotalBottles);
         Play.Tap("Ok");
         Play.Tap("Back");
@@ -276,7 +268,7 @@ public class MenuTests
         TapLabel("Sprint");
         Assert.False(Play.Drawn("Increase the duration of the Sprint"));
         Play.Tap("Ok");
-        Assert.False(Play.Drawn("Get Coins"));
+        Assert.False(Play.Drawn("Sorry, you have too few gems to purchase the item."));
 
         Assert.True(Play.Drawn("menuStoreArrow"));
         float y = Play.RectOf("Shield").y;

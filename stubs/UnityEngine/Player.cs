@@ -62,7 +62,6 @@ namespace UnityEngine
             Resources.loaded.Clear();
             PlayerPrefs.Load(prefsFile);
             RenderSettings.skybox = null;
-            Social.Reset();
             GUI.Reset();
         }
 

@@ -1,8 +1,7 @@
 // Stand-in for the Unity engine's Social API (Game Center / Play Games front): a local player who
-// always signs in, leaderboard scores and achievement progress kept in memory, and log lines
+// always signs in, an empty leaderboard, reports that succeed without being kept, and log lines
 // instead of the platform's screens.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine.SocialPlatforms;
 
@@ -10,9 +9,7 @@ namespace UnityEngine
 {
     public static class Social
     {
-        private static LocalUser user = new LocalUser();
-        private static readonly Dictionary<string, List<IScore>> scores = new Dictionary<string, List<IScore>>();
-        private static readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
+        private static readonly LocalUser user = new LocalUser();
 
         public static ILocalUser localUser
         {
@@ -21,25 +18,20 @@ namespace UnityEngine
 
         public static void LoadScores(string leaderboardID, Action<IScore[]> callback)
         {
-            List<IScore> board;
-            IScore[] loaded = scores.TryGetValue(leaderboardID, out board) ? board.ToArray() : new IScore[0];
-            Debug.Log("Social: loaded " + loaded.Length + " scores for " + leaderboardID);
+            Debug.Log("Social: loaded 0 scores for " + leaderboardID);
             if (callback != null)
-                callback(loaded);
+                callback(new IScore[0]);
         }
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (!scores.ContainsKey(board))
-                scores[board] = new List<IScore>();
-            scores[board].Add(new Score { leaderboardID = board, value = score });
+            Debug.Log("Social: score " + score + " on " + board);
             if (callback != null)
                 callback(true);
         }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            achievements[achievementID] = progress;
             Debug.Log("Social: achievement " + achievementID + " " + progress.ToString(CultureInfo.InvariantCulture) + "%");
             if (callback != null)
                 callback(true);
@@ -58,13 +50,6 @@ namespace UnityEngine
         public static void ShowAchievementsUI()
         {
             Debug.Log("Social: achievements UI shown");
-        }
-
-        internal static void Reset()
-        {
-            user = new LocalUser();
-            scores.Clear();
-            achievements.Clear();
         }
 
         private class LocalUser : ILocalUser
@@ -92,12 +77,6 @@ namespace UnityEngine
             }
         }
 
-        private class Score : IScore
-        {
-            public string leaderboardID { get; set; }
-            public long value { get; set; }
-        }
-
         private class Leaderboard : ILeaderboard
         {
             public string id { get; set; }
@@ -118,8 +97,6 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string leaderboardID { get; }
-        long value { get; }
     }
 
     public interface ILeaderboard

@@ -345,7 +345,6 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
         Ended,
         Canceled
     }
@@ -368,9 +367,6 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         IPhonePlayer,
-        Android,
-        OSXPlayer,
-        WindowsPlayer,
-        LinuxPlayer
+        Android
     }
 }
