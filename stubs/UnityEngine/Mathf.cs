@@ -26,11 +26,6 @@ namespace UnityEngine
             return Math.Abs(f);
         }
 
-        public static float Clamp01(float value)
-        {
-            return Math.Clamp(value, 0f, 1f);
-        }
-
         public static float Sqrt(float f)
         {
             return (float)Math.Sqrt(f);
