@@ -392,7 +392,7 @@ public class BuildingsController : MonoBehaviour
             sequenceCount++;
 
 
-            if (mountainsLength < 3)
+            if (mountainsLength <= 3)
             {
                 continue;
             }
@@ -402,11 +402,11 @@ public class BuildingsController : MonoBehaviour
             // An odd count is rounded up to even so the alternating pair always ends complete.
             for (int i = 0; i != (straights % 2 == 0 ? straights : straights + 1); i++)
             {
-                mountainsSequence.Add(i % 2 == 0 && mountainsLength < 4 ? 3 : 4);
+                mountainsSequence.Add(i % 2 == 0 || mountainsLength <= 4 ? 3 : 4);
                 sequenceCount++;
             }
 
-            if (mountainsLength < 5)
+            if (mountainsLength <= 5)
             {
                 continue;
             }
@@ -414,7 +414,7 @@ public class BuildingsController : MonoBehaviour
             mountainsSequence.Add(5);
             sequenceCount++;
 
-            if (mountainsLength < 6)
+            if (mountainsLength <= 6)
             {
                 continue;
             }
@@ -423,11 +423,11 @@ public class BuildingsController : MonoBehaviour
 
             for (int i = 0; i != (straights % 2 == 0 ? straights : straights + 1); i++)
             {
-                mountainsSequence.Add(i % 2 == 0 && mountainsLength < 7 ? 6 : 7);
+                mountainsSequence.Add(i % 2 == 0 || mountainsLength <= 7 ? 6 : 7);
                 sequenceCount++;
             }
 
-            if (mountainsLength < 8)
+            if (mountainsLength <= 8)
             {
                 continue;
             }

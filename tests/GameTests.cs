@@ -134,6 +134,16 @@ public class GameTests
             bool turned = pair.Value.transform.localPosition.x < 0 && prefabIndex % 3 == 0;
             Assert.Equal(turned ? -1 : 1, (pair.Value.transform.localRotation * Vector3.forward).z, 3);
         }
+
+        // The Mountains sequence uses every piece it is given, alternating pairs included, and none past them.
+        List<Building> mountains = BuildingsController.Instance.environments.First(environment => environment.Type == EnvironmentType.Mountains).buildings;
+        foreach (int count in new[] { 9, 8, 3 })
+        {
+            mountains.RemoveRange(count, mountains.Count - count);
+            typeof(BuildingsController).GetMethod("GenerateMountainsSequence", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(BuildingsController.Instance, null);
+            var pieces = (List<int>)typeof(BuildingsController).GetField("mountainsSequence", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(BuildingsController.Instance);
+            Assert.Equal(Enumerable.Range(0, count), pieces.Distinct().OrderBy(piece => piece));
+        }
     }
 
     [Fact]
