@@ -125,7 +125,7 @@ public class BottlesMenuController : MonoBehaviour
     private const int ReviewInAppStoreBottlesQuantity = 500;
 
     private const string UpgradeEverythingInAppPurchaseId = "android.test.purchased";
-    private const string IsBoughtPlayerPrefsPrefix = "IsBought";
+    private const string IsBoughtPlayerPrefsPostfix = "IsBought";
 
     public enum BottlesButtonType
     {
@@ -338,12 +338,12 @@ public class BottlesMenuController : MonoBehaviour
     private void DisplayContent(bool handleTap)
     {
         var totalHeight = 0f;
-        var PaidButtons = BottlesButton.Instance.GetNonBoughtButtonsById(new List<string> { UpgradeEverythingButtonId });
-        if (PaidButtons.Count != 0)
+        var paidButtons = BottlesButton.Instance.GetNonBoughtButtonsById(new List<string> { UpgradeEverythingButtonId });
+        if (paidButtons.Count != 0)
         {
             GUI.BeginGroup(new Rect(0, Tools.ScaleScalar(totalHeight + 100), Screen.width,
                                     Screen.height));
-             totalHeight += GetComponent<MenuScreen>().DisplayButtonsSeries("Paid Coins", PaidButtons, seriesInfo,
+             totalHeight += GetComponent<MenuScreen>().DisplayButtonsSeries("Paid Coins", paidButtons, seriesInfo,
                                                                            handleTap);
             GUI.EndGroup();
         }
@@ -408,9 +408,9 @@ public class BottlesMenuController : MonoBehaviour
             GoogleIABManager.purchaseFailedEvent -= purchaseFailedEvent;
         }
 
-        private void BuyBottles(string prod_id)
+        private void BuyBottles(string productId)
         {
-            GoogleIAB.purchaseProduct(prod_id);
+            GoogleIAB.purchaseProduct(productId);
             Debug.Log("Purchase Product");
         }
 
@@ -456,7 +456,7 @@ public class BottlesMenuController : MonoBehaviour
                 {
                     Debug.Log(button.Id);
                     button.IsBought = true;
-                    PlayerPrefs.SetInt(button.Id + IsBoughtPlayerPrefsPrefix, 1);
+                    PlayerPrefs.SetInt(button.Id + IsBoughtPlayerPrefsPostfix, 1);
                 }
             }
         }

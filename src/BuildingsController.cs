@@ -111,7 +111,7 @@ public class BuildingsController : MonoBehaviour
 
         for (int i = -start; i != start + 1; i++)
         {
-            if (occupiedParts.Exists((int i1) => i1 == partForPlacement + i))
+            if (occupiedParts.Exists(part => part == partForPlacement + i))
             {
                 return true;
             }
@@ -335,10 +335,10 @@ public class BuildingsController : MonoBehaviour
         }
 
         // The fractional part, from 0 to 1, becomes a z offset of -4 to +4 in GenerateBuilding.
-        var nextBBP = Instance.nextGenerationPart - Mathf.FloorToInt(Instance.nextGenerationPart);
+        var nextGenerationFraction = Instance.nextGenerationPart - Mathf.FloorToInt(Instance.nextGenerationPart);
 
-        GenerateBuilding(parent, true, nextBBP);
-        GenerateBuilding(parent, false, nextBBP);
+        GenerateBuilding(parent, true, nextGenerationFraction);
+        GenerateBuilding(parent, false, nextGenerationFraction);
 
         Instance.partsGenerated++;
 

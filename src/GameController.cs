@@ -253,11 +253,11 @@ public class GameController : MonoBehaviour
     /// A wormhole swap remembers the prefab and restores the saved camera position; any other swap
     /// saves the current camera position first.
     /// </summary>
-    public void ChangeCharacterOnScene(GameObject stringPerson, bool fromWormhole, GameObject character = null)
+    public void ChangeCharacterOnScene(GameObject person, bool fromWormhole, GameObject character = null)
     {
         if (fromWormhole)
         {
-            saveCharacterString = stringPerson;
+            saveCharacterString = person;
         }
         else
         {
@@ -269,7 +269,7 @@ public class GameController : MonoBehaviour
 
         if (character == null)
         {
-            currentCharacter = Instantiate(stringPerson, stringPerson.transform.position, stringPerson.transform.rotation) as GameObject;
+            currentCharacter = Instantiate(person, person.transform.position, person.transform.rotation) as GameObject;
         }
         else
         {

@@ -16,8 +16,8 @@ public class GrassTerrainController : MonoBehaviour
 
 	private void Update()
 	{
-		var temp = transform.position;
-		grass.renderer.material.mainTextureOffset = offsetCoefficient * new Vector2(temp.x - startingPosition.x, temp.z - startingPosition.z);
+		var position = transform.position;
+		grass.renderer.material.mainTextureOffset = offsetCoefficient * new Vector2(position.x - startingPosition.x, position.z - startingPosition.z);
 
 		grass.rotation = grassStartingRotation;
 	}

@@ -179,9 +179,9 @@ public class MainMenuController : MonoBehaviour
     {
         // Scores come back asynchronously in the callback; ProcessLoadedScores currently only
         // logs.
-        Social.LoadScores(LeaderboardID, ((UnityEngine.SocialPlatforms.IScore[] success) =>
+        Social.LoadScores(LeaderboardID, ((UnityEngine.SocialPlatforms.IScore[] scores) =>
         {
-            ProcessLoadedScores(success);
+            ProcessLoadedScores(scores);
         }));
     }
 

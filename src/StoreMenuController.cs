@@ -14,8 +14,8 @@ public class StoreMenuController : MonoBehaviour
     public const string UFOFromPlutoButtonId = "UFOFromPluto";
     public const string SurvivalModeButtonId = "SurvivalMode";
 
-    public const string LevelPlayerPrefsPrefix = "Level";
-    public const string BottlesCountPlayerPrefsPrefix = "BottlesCount";
+    public const string LevelPlayerPrefsPostfix = "Level";
+    public const string BottlesCountPlayerPrefsPostfix = "BottlesCount";
     public const string IsBoughtPlayerPrefsPostfix = "IsBought";
     public const string PlayerVehicleKey = "PlayerVehicle";
 
@@ -447,9 +447,9 @@ public class StoreMenuController : MonoBehaviour
 
     private void DisplayContent(bool handleTap)
     {
-        float leftPosition = 0.0f;
+        float offsetY = 0.0f;
 
-        GUI.BeginGroup(new Rect(0, Tools.ScaleScalar(leftPosition), Screen.width, Screen.height));
+        GUI.BeginGroup(new Rect(0, Tools.ScaleScalar(offsetY), Screen.width, Screen.height));
         var info = new MenuScreen.ButtonsSeriesInfo
                        {
                            buttonsPadding = new Rect(0, 0, 0, buttonsPadding),
@@ -458,19 +458,19 @@ public class StoreMenuController : MonoBehaviour
                            labelRect = labelsRect
                        };
 
-        leftPosition += GetComponent<MenuScreen>().DisplayButtonsSeries("Powerups",
+        offsetY += GetComponent<MenuScreen>().DisplayButtonsSeries("Powerups",
                                                      StoreButton.Instance.GetButtonsById(new List<string>() {GoldenStaffButtonId, WormHoleButtonId, WineBoosterButtonId, TigerClawButtonId}),
                                                      info, handleTap);
         GUI.EndGroup();
 
-        GUI.BeginGroup(new Rect(0, Tools.ScaleScalar(leftPosition), Screen.width, Screen.height));
-        leftPosition += GetComponent<MenuScreen>().DisplayButtonsSeries("Runners & Lives",
+        GUI.BeginGroup(new Rect(0, Tools.ScaleScalar(offsetY), Screen.width, Screen.height));
+        offsetY += GetComponent<MenuScreen>().DisplayButtonsSeries("Runners & Lives",
                                                      StoreButton.Instance.GetButtonsById(new List<string>() { TheFatDragonButtonId, HoverBoardButtonId, StolenCapeButtonId, UFOFromPlutoButtonId }),
                                                      info, handleTap);
         GUI.EndGroup();
 
-        GUI.BeginGroup(new Rect(0, Tools.ScaleScalar(leftPosition), Screen.width, Screen.height));
-        leftPosition += GetComponent<MenuScreen>().DisplayButtonsSeries("Unlock Levels",
+        GUI.BeginGroup(new Rect(0, Tools.ScaleScalar(offsetY), Screen.width, Screen.height));
+        offsetY += GetComponent<MenuScreen>().DisplayButtonsSeries("Unlock Levels",
                                                      StoreButton.Instance.GetButtonsById(new List<string>() {SurvivalModeButtonId}),
                                                      info, handleTap);
         GUI.EndGroup();
@@ -484,20 +484,20 @@ public class StoreMenuController : MonoBehaviour
                 {
                     OnUpgradePowerUpButtonClicked(button);
                     
-                    var evnt = new Dictionary<string, string>();
-                    evnt.Add("Power up", button.Name);
-                    evnt.Add(LevelPlayerPrefsPrefix, button.Level.ToString());
+                    var powerUpEvent = new Dictionary<string, string>();
+                    powerUpEvent.Add("Power up", button.Name);
+                    powerUpEvent.Add(LevelPlayerPrefsPostfix, button.Level.ToString());
                     break;
                 }
             case StoreMenuButtonType.Vehicle:
                 OnBuyVehicleButtonClicked(button);
-                    var evnt2 = new Dictionary<string, string>();
-                    evnt2.Add("Vehicle", button.Name);
+                    var vehicleEvent = new Dictionary<string, string>();
+                    vehicleEvent.Add("Vehicle", button.Name);
                 break;
             case StoreMenuButtonType.Location:
                 OnBuyLocationButtonClicked(button);
-                var evnt3 = new Dictionary<string, string>();
-                evnt3.Add("Location", button.Name);
+                var locationEvent = new Dictionary<string, string>();
+                locationEvent.Add("Location", button.Name);
                 break;
         }
     }
@@ -510,7 +510,7 @@ public class StoreMenuController : MonoBehaviour
             if (StatsController.TakeBottleLikeGameCoins(button.BottlesCount))
             {
                 button.Level++;
-                PlayerPrefs.SetInt(button.Id + LevelPlayerPrefsPrefix, button.Level);
+                PlayerPrefs.SetInt(button.Id + LevelPlayerPrefsPostfix, button.Level);
                 PowerUp.SetPowerUpDurationTimeForPowerUpType(button.PowerUpType, button.Level);
 
                 if (button.Level >= MaxPowerUpLevel)
@@ -521,7 +521,7 @@ public class StoreMenuController : MonoBehaviour
                 else
                 {
                     button.BottlesCount = PowerUpUpgradePrices[button.Level];
-                    PlayerPrefs.SetInt(button.Id + BottlesCountPlayerPrefsPrefix, button.BottlesCount);
+                    PlayerPrefs.SetInt(button.Id + BottlesCountPlayerPrefsPostfix, button.BottlesCount);
                 }
             }
             else
@@ -590,9 +590,9 @@ public class StoreMenuController : MonoBehaviour
         button.IsSelected = true;
     }
 
-    private void BuyBottles(string prod_id)
+    private void BuyBottles(string productId)
     {
-        GoogleIAB.purchaseProduct(prod_id);
+        GoogleIAB.purchaseProduct(productId);
         Debug.Log("Purchase Product");
     }
 

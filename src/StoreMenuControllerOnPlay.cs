@@ -21,8 +21,8 @@ public class StoreMenuControllerOnPlay : MonoBehaviour
 	static string[] InAppPurchaseIds = new string[]{UpgradeEverythingInAppPurchaseId};
 	private const int UpgradeEverythingBottlesQuantity = 300000;
 	
-	public const string LevelPlayerPrefsPrefix = "Level";
-	public const string BottlesCountPlayerPrefsPrefix = "BottlesCount";
+	public const string LevelPlayerPrefsPostfix = "Level";
+	public const string BottlesCountPlayerPrefsPostfix = "BottlesCount";
 	public const string IsBoughtPlayerPrefsPostfix = "IsBought";
 	
 	public const string PlayerVehicleKey = "PlayerVehicle";
@@ -218,19 +218,19 @@ public class StoreMenuControllerOnPlay : MonoBehaviour
 		{
 			case StoreMenuButtonType.PowerUp:
 				this.OnUpgradePowerUpButtonClicked(button);
-				Dictionary<string, string> postParams = new Dictionary<string, string>();
-				postParams.Add("Power up", button.Name);
-				postParams.Add(LevelPlayerPrefsPrefix, button.Level.ToString());
+				Dictionary<string, string> powerUpEvent = new Dictionary<string, string>();
+				powerUpEvent.Add("Power up", button.Name);
+				powerUpEvent.Add(LevelPlayerPrefsPostfix, button.Level.ToString());
 				break;
 			case StoreMenuButtonType.Vehicle:
 				this.OnBuyVehicleButtonClicked(button);
-				Dictionary<string, string> postParams1 = new Dictionary<string, string>();
-				postParams1.Add("Vehicle", button.Name);
+				Dictionary<string, string> vehicleEvent = new Dictionary<string, string>();
+				vehicleEvent.Add("Vehicle", button.Name);
 				break;
 			case StoreMenuButtonType.Location:
 				this.OnBuyLocationButtonClicked(button);
-				Dictionary<string, string> postParams2 = new Dictionary<string, string>();
-				postParams2.Add("Location", button.Name);
+				Dictionary<string, string> locationEvent = new Dictionary<string, string>();
+				locationEvent.Add("Location", button.Name);
 				break;
 				// No default.
 		}
@@ -244,7 +244,7 @@ public class StoreMenuControllerOnPlay : MonoBehaviour
 			if (StatsController.TakeBottleLikeGameCoins(button.BottlesCount))
 			{
 				button.Level++;
-				PlayerPrefs.SetInt(button.Id + LevelPlayerPrefsPrefix, button.Level);
+				PlayerPrefs.SetInt(button.Id + LevelPlayerPrefsPostfix, button.Level);
 				PowerUp.SetPowerUpDurationTimeForPowerUpType(button.PowerUpType, button.Level);
 				if (button.Level >= MaxPowerUpLevel)
 				{
@@ -254,7 +254,7 @@ public class StoreMenuControllerOnPlay : MonoBehaviour
 				else
 				{
 					button.BottlesCount = PowerUpUpgradePrices[button.Level];
-					PlayerPrefs.SetInt(button.Id + BottlesCountPlayerPrefsPrefix, button.BottlesCount);
+					PlayerPrefs.SetInt(button.Id + BottlesCountPlayerPrefsPostfix, button.BottlesCount);
 				}
 			}
 			else
@@ -329,9 +329,9 @@ public class StoreMenuControllerOnPlay : MonoBehaviour
 		button.IsSelected = true;
 	}
 	
-	private void BuyBottles(string prod_id)
+	private void BuyBottles(string productId)
 	{
-		GoogleIAB.purchaseProduct (prod_id);
+		GoogleIAB.purchaseProduct (productId);
 		Debug.Log("Purchase Product");
 	}
 	
@@ -603,24 +603,24 @@ public class StoreMenuControllerOnPlay : MonoBehaviour
 				alignment = TextAnchor.MiddleRight, 
 				normal = {textColor = this.IsBought ? Color.black : Color.yellow}
 			};
-			string str;
+			string bottlesText;
 			if (!this.IsBought)
 			{
-				str = string.Format("{0:N0}", this.BottlesCount);
+				bottlesText = string.Format("{0:N0}", this.BottlesCount);
 			}
 			else
 			{
 				if (this.IsSelected)
 				{
-					str = "Active";
+					bottlesText = "Active";
 				}
 				else
 				{
-					str = "Bought";
+					bottlesText = "Bought";
 				}
 			}
 			GUI.Label(Tools.ScaledRect(info.bottlesRect.x, info.bottlesRect.y + padding, info.bottlesRect.width, info.bottlesRect.height), 
-				str, bottlesLabelStyle);
+				bottlesText, bottlesLabelStyle);
 			if (!this.IsBought)
 			{
 				GUIStyle bottleIconStyle = new GUIStyle()
