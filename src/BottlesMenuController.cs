@@ -177,14 +177,12 @@ public class BottlesMenuController : MonoBehaviour
         public override void DisplayButton(float padding, bool handleTap)
         {
             GUI.skin = MenuSkin;
-            var info = IsChecked ? (BottlesButtonInfo) Info : (BottlesButtonInfo) Info;
+            var info = (BottlesButtonInfo) Info;
 
             var customStyle = new GUIStyle(OptionsSkin.customStyles[3]);
             customStyle.font = ButtonNameFont;
             customStyle.padding.top = 2;
 
-            var buy1Style = customStyle;
-                
             if (GUI.Button(
                 Tools.ScaledRect(
                 info.buyButtonRect.x,
@@ -192,7 +190,7 @@ public class BottlesMenuController : MonoBehaviour
                 info.buyButtonRect.width,
                 info.buyButtonRect.height),
                 "Buy",
-                buy1Style))
+                customStyle))
             {
                 Debug.Log(string.Format("Buy button '{0}' clicked", Name));
             }

@@ -203,10 +203,9 @@ public class BuildingsController : MonoBehaviour
     /// SwitchEnvironment
     private int SwitchEnvironment()
     {
-        int count = 0;
         // Town alternates with a random pick of RiseField or Mountains; any other section always
         // returns to Town.
-        count = currentEnvironment.Type == Environment.EnvironmentType.Town ? SetEnvironment(Tools.RandomBool ? Environment.EnvironmentType.RiseField : Environment.EnvironmentType.Mountains) : SetEnvironment(Environment.EnvironmentType.Town);
+        int count = currentEnvironment.Type == Environment.EnvironmentType.Town ? SetEnvironment(Tools.RandomBool ? Environment.EnvironmentType.RiseField : Environment.EnvironmentType.Mountains) : SetEnvironment(Environment.EnvironmentType.Town);
 
         TerrainController.Instance.straight = currentEnvironment.straightRoad;
 
@@ -457,7 +456,6 @@ public class BuildingsController : MonoBehaviour
         if (Instance.currentEnvironment.Type == Environment.EnvironmentType.Town
 			|| Instance.currentEnvironment.Type == Environment.EnvironmentType.RiseField)
         {
-            int prev;
             int current;
 
             // Picks again until it differs from the last building on that side, unless only one
@@ -465,10 +463,9 @@ public class BuildingsController : MonoBehaviour
             do
             {
                 index = Random.Range(0, Instance.buildings.Count);
-                prev = index;
                 current = right ? Instance.lastRightBuilding : Instance.lastLeftBuilding;
             }
-            while (prev == current && Instance.buildings.Count > 1);
+            while (index == current && Instance.buildings.Count > 1);
         }
         else if (Instance.currentEnvironment.Type == Environment.EnvironmentType.Mountains)
         {
@@ -538,9 +535,7 @@ public class BuildingsController : MonoBehaviour
             (delta * 2 - 1) * 4);
 
         // Left-side copies turn 180 degrees only when rotateLeft is set.
-        var subbuilding = GenerateBuilding(parent, building, shift, (right || !building.rotateLeft ? Vector3.zero : new Vector3(0, 180, 0)));
-
-		return subbuilding;
+        return GenerateBuilding(parent, building, shift, (right || !building.rotateLeft ? Vector3.zero : new Vector3(0, 180, 0)));
     }
 
     /// GenerateBuilding
@@ -560,8 +555,7 @@ public class BuildingsController : MonoBehaviour
     /// GetBuildingSize
     private static Vector3 GetBuildingSize(Building building)
     {
-        var size = Tools.GetScaledMeshSize(building.gameObject);
-        return size; // Scaled size
+        return Tools.GetScaledMeshSize(building.gameObject); // Scaled size
     }
 
     /// Class

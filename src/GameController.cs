@@ -451,7 +451,7 @@ public class GameController : MonoBehaviour
             if (delta.TotalSeconds > 3)
             {
                 Unpause();
-                countdownTexture.guiTexture.enabled = false;
+                countdownTexture.enabled = false;
                 isResuming = false;
             }
             else
@@ -467,7 +467,7 @@ public class GameController : MonoBehaviour
     public static void Resume()
     {
         Instance.startTime = DateTime.Now;
-        Instance.countdownTexture.guiTexture.enabled = true;
+        Instance.countdownTexture.enabled = true;
         Instance.isResuming = true;
 
         UIController.Instance.SetUiType(UIController.UIType.InGame);

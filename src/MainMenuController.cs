@@ -45,9 +45,7 @@ public class MainMenuController : MonoBehaviour
             transform.FindChild("Background").GetComponent<GUITexture>().texture = previousBgTexture;
             if (AudioController.ButtonSound(Tools.ScaledRect(buttonsPos.x, buttonsPos.y + y, Mathf.RoundToInt(buttonsSize.x *1.1f), Mathf.RoundToInt(buttonsSize.y*2.25f), true, false), "Play", GUI.skin.customStyles[0]))
             {
-                
-                // gameOver is read but never used below.
-                int gameOver = PlayerPrefs.GetInt("GameOver");
+
                 int isAppDidbecomeActive = PlayerPrefs.GetInt("isAppDidbecomeActive");
                 // The flag is set to 1 by OnApplicationPause, so a Play after the app returns from
                 // background goes to the store menu once, then clears it.

@@ -50,11 +50,9 @@ public abstract class MenuListButton
     /// </summary>
     public void SetChecked(MenuListButton button)
     {
-        bool oldChecked = button.IsChecked;
-
         if (button.IsBought)
             button.IsChecked = false;
-        else button.IsChecked = !oldChecked;
+        else button.IsChecked = !button.IsChecked;
     }
     
     /// <summary>

@@ -235,7 +235,7 @@ public class MenuScreen : MonoBehaviour
     {
         // Uses wall-clock time, not Time.deltaTime, so clouds ignore Time.timeScale and, after a
         // long pause, jump by the whole gap.
-        float delta = (float)(((TimeSpan)(DateTime.Now - lastCloudsDrawn)).TotalMilliseconds / 1000);
+        float delta = (float)((DateTime.Now - lastCloudsDrawn).TotalMilliseconds / 1000);
         foreach (MenuCloud cloud in clouds)
         {
             cloud.pos += new Vector2(cloud.speed * delta, 0);

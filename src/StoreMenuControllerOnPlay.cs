@@ -98,7 +98,7 @@ public class StoreMenuControllerOnPlay : MonoBehaviour
 			button.LevelIconOff = this.levelIconOff;
 			
 			button.OnBuyButtonClicked += OnBuyButtonClicked;
-			button.OnStoreItemSelected += new StoreButton.StoreButtonEventsHandler(OnStoreItemSelected);
+			button.OnStoreItemSelected += OnStoreItemSelected;
 		}
 	}
 	/// <summary>
@@ -657,7 +657,7 @@ public class StoreMenuControllerOnPlay : MonoBehaviour
 					alignment = TextAnchor.UpperLeft, 
 					normal = {textColor = Color.white}
 				};	
-				StoreButtonInfo currentInfo = this.Level == -1 ? Info as StoreButtonInfo : info as StoreButtonInfo;
+				StoreButtonInfo currentInfo = this.Level == -1 ? Info as StoreButtonInfo : info;
 				GUI.Label(Tools.ScaledRect(currentInfo.descriptionRect.x, currentInfo.descriptionRect.y + padding, 
 					currentInfo.descriptionRect.width * 0.5f, currentInfo.descriptionRect.height), 
 					this.Description, descriptionLabelStyle);

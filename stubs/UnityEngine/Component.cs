@@ -22,11 +22,6 @@ namespace UnityEngine
             get { return GetComponent<Renderer>(); }
         }
 
-        public GUITexture guiTexture
-        {
-            get { return GetComponent<GUITexture>(); }
-        }
-
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();

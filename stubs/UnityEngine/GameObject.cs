@@ -32,11 +32,6 @@ namespace UnityEngine
             get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        public GUITexture guiTexture
-        {
-            get { return GetComponent<GUITexture>(); }
-        }
-
         public void SetActive(bool value)
         {
             if (active == value)
