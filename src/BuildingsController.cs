@@ -188,9 +188,9 @@ public class BuildingsController : MonoBehaviour
         if (GameController.IsTutorial && !GameController.IsSurvival)
         {
             occupiedParts.AddRange(ObstaclesController.Instance.PlanTutorialObstacles());
-            // The tutorial plan comes first, so regular obstacles are shifted 330 parts later and
-            // cover 330 fewer parts.
-            occupiedParts.AddRange(ObstaclesController.Instance.PlanObstacles(startObstaclesAt - 330, indexNumberShifted + 330, type));
+            // The tutorial plan comes first, so regular obstacles are shifted its length later and
+            // cover that many fewer parts.
+            occupiedParts.AddRange(ObstaclesController.Instance.PlanObstacles(startObstaclesAt - ObstaclesController.TutorialLength, indexNumberShifted + ObstaclesController.TutorialLength, type));
         }
         else
         {

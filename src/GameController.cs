@@ -75,7 +75,7 @@ public class GameController : MonoBehaviour
         Instance = this;
 
         // 0 is Normal and 1 is Survival, matching the GameMode values.
-        Mode = (GameMode)PlayerPrefs.GetInt("GameMode", 0);
+        Mode = (GameMode)PlayerPrefs.GetInt("GameMode", (int)GameMode.Normal);
     }
     #endregion
 
@@ -128,7 +128,7 @@ public class GameController : MonoBehaviour
     public void Restart()
     {
         IsTutorial = PlayerPrefs.GetInt("Tutorial", 1) == 1;
-        Mode = (GameMode)PlayerPrefs.GetInt("GameMode", 0);
+        Mode = (GameMode)PlayerPrefs.GetInt("GameMode", (int)GameMode.Normal);
 
         StartTime = Time.time;
 

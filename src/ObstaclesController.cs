@@ -11,7 +11,7 @@ public class ObstaclesController : MonoBehaviour
     /// <summary>
     /// Parts that the tutorial's plan covers.
     /// </summary>
-    private const int TutorialLength = 330;
+    public const int TutorialLength = 330;
 
     public static ObstaclesController Instance { get; private set; }
 

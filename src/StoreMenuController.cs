@@ -317,7 +317,7 @@ public class StoreMenuController : MonoBehaviour
 
             if (Level > -1)
             {
-                for (int i = 0; i != 5; i++)
+                for (int i = 0; i != MaxPowerUpLevel; i++)
                 {
                     GUIStyle style = new GUIStyle();
                     style.normal.background = i <= Level - 1 ? LevelIconOn : LevelIconOff;
