@@ -10,7 +10,7 @@ public class BottlesMenuController : MonoBehaviour
     public List<string> userListNames;
     public List<double> userListScores;
 
-    #region не удалять
+    #region Do not delete
 
     private const string FB_APP_ID = "[fb_id]";
 

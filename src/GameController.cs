@@ -400,7 +400,7 @@ public class GameController : MonoBehaviour
 				// Show Interstitial ad
 				ChartboostSDK.CBExternal.showInterstitial (CBLocation.Default);
 
-				// Reset coutner
+				// Reset counter
 				countAd = 0;
 				
 				return;

@@ -148,7 +148,7 @@ public class MenuScreen : MonoBehaviour
     DialogInfo dialogInfo;
     bool IsDialogShown { get; set; }
 
-    #region UI Halpers
+    #region UI Helpers
     public static GUITexture CreateGuiTexture(string name, Transform guiParent, Vector3 pos, Texture2D texture,
         Rect? pixelInset = null)
     {
@@ -333,7 +333,6 @@ public class MenuScreen : MonoBehaviour
             GUI.skin = menuSkin;
 
             Rect rect = Tools.ScaledRect(scrollViewRect.x, scrollViewRect.y, scrollViewRect.width, scrollViewRect.height);
-            // увеличили ширину и сместили на полширины скроллбара, чтобы виджеты были точно по центру
             rect.width += GUI.skin.verticalScrollbar.fixedWidth + 1;
             // Works with the width change above: widening by the scrollbar and shifting left by
             // half keeps content centred.

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// A script to controll the GUI of the "Play" store menu.
+/// A script to control the GUI of the "Play" store menu.
 /// </summary>
 public class StoreMenuControllerOnPlay : MonoBehaviour
 {
